@@ -268,6 +268,7 @@ public class Monster : MonoBehaviour
     {
         _wandering.SetPoints(transform.position);
         _wanderTime = _origWanderTime;
+        _wanderingTimer = 0f;
         SetState(State.Wander);
     }
 

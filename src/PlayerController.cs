@@ -219,6 +219,7 @@ public class PlayerController : MonoBehaviour
         animator.SetBool("isDead", false);
         transform.position = respawnPoint.position;
         _playerRb.velocity = Vector2.zero;
+        _playerRb.simulated = true;
         currentFloor = respawnFloor;
         // Assumes one FloorController exists in the scene.
         FindObjectOfType<FloorController>().UpdateFloors(respawnFloor);
