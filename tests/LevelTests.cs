@@ -67,7 +67,7 @@ public class LevelTests : IDisposable
         Assert.Equal(-5f, body.velocity.x);
         Assert.Equal(1f, _level.Player.transform.localScale.x);
         Assert.True(animator.GetBool("isWalking"));
-        Do("hold Right 1.1");
+        Do("wait 0.1", "hold Right 1.1");
         Assert.Equal(8f, body.velocity.x);
         Assert.Equal(-1f, _level.Player.transform.localScale.x);
         Do("wait 0.1");
@@ -201,7 +201,7 @@ public class LevelTests : IDisposable
         GoTo(spots.First(s => !ItemRespawnManager.Instance.usedSpawnPoints.Contains(s)).position);
         Do("press E");
         Assert.True(Shows("NothingHereText"));
-        WalkTo(PlayerAt.x + (PlayerAt.x < 8 ? 1.5f : -1.5f));
+        WalkTo(PlayerAt.x + 1.5f);
         Assert.False(Shows("NothingHereText"));
         GoTo(ItemRespawnManager.Instance.usedSpawnPoints[0].position);
         Do("press E");
@@ -268,6 +268,7 @@ public class LevelTests : IDisposable
         Do("wait 4.1");
         Assert.True(_level.Monster.GetComponent<Animator>().GetBool("Spawn"));
         Do("wait 0.6");
+        Assert.Equal("Appearence", _level.Monster.GetComponent<Animator>().state);
         Assert.Contains(MonsterAt, _level.MonsterSpawnPoints.Skip(1));
     }
 
