@@ -14,14 +14,13 @@ namespace UnityEngine
 
     public abstract class Collider2D : Behaviour
     {
-        public Vector2 offset { get; set; }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = new Vector2(1, 1);
 
-        internal Vector2 Center => transform.position + (Vector3)offset;
+        internal Vector2 Center => transform.position;
 
         internal Vector2 HalfSize
         {
