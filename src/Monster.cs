@@ -333,12 +333,11 @@ public class Monster : MonoBehaviour
     
     public void ReactOnGlass(Vector3 glassPos)
     {
-        _currSpawnPosIndex = FindIndex(_spawnPoints, glassPos);
+        _currSpawnPosIndex = FindIndex(_spawnPoints, new Vector3(glassPos.x, glassPos.y + 2, glassPos.z));
         _predefinedPosIndex = true;
         if (_currSpawnPosIndex == -1)
         {
-            // A new point is added 2 units above the glass, so a later break at the same spot
-            // finds no match and adds yet another point.
+            // A new point is added 2 units above the glass; a later break at the same spot finds it.
             Vector3 vector = new Vector3(glassPos.x, glassPos.y + 2, glassPos.z);
             _spawnPoints.Add(vector);
             _currSpawnPosIndex = _spawnPoints.Count - 1;

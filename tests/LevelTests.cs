@@ -337,6 +337,8 @@ public class LevelTests : IDisposable
     {
         WalkTo(-12.6f);
         Assert.Contains("sound: glass", _out.ToString());
+        WalkTo(-10);
+        WalkTo(-12.6f);
         Assert.Equal(new Vector3(-13, -3, 0), _level.MonsterSpawnPoints.Last());
         Assert.Equal(4, _level.MonsterSpawnPoints.Count);
         Host.SetKey(KeyCode.D, true);
