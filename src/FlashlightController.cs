@@ -27,9 +27,9 @@ public class FlashlightController : MonoBehaviour
 
         if (_isCooldown) return;
 
-        bool hasBattery = Inventory.items.Contains("Flashlight");
+        bool hasFlashlight = Inventory.items.Contains("Flashlight");
 
-        if (Input.GetKeyDown(KeyCode.F) & hasBattery)
+        if (Input.GetKeyDown(KeyCode.F) & hasFlashlight)
         {
             _isOn = !_isOn;
             _lightObject.SetActive(_isOn);
