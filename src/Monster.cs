@@ -333,16 +333,16 @@ public class Monster : MonoBehaviour
     
     public void ReactOnGlass(Vector3 glassPos)
     {
-        _currSpawnPosIndex = FindIndex(_spawnPoints, new Vector3(glassPos.x, glassPos.y + 2, glassPos.z));
+        Vector3 pointAboveGlass = new Vector3(glassPos.x, glassPos.y + 2, glassPos.z);
+        _currSpawnPosIndex = FindIndex(_spawnPoints, pointAboveGlass);
         _predefinedPosIndex = true;
         if (_currSpawnPosIndex == -1)
         {
             // A new point is added 2 units above the glass; a later break at the same spot finds it.
-            Vector3 vector = new Vector3(glassPos.x, glassPos.y + 2, glassPos.z);
-            _spawnPoints.Add(vector);
+            _spawnPoints.Add(pointAboveGlass);
             _currSpawnPosIndex = _spawnPoints.Count - 1;
         }
-        StartCoroutine(StunThenSpawn(1, _spawnPoints[_currSpawnPosIndex]));;
+        StartCoroutine(StunThenSpawn(1, _spawnPoints[_currSpawnPosIndex]));
     }
 
     /// <summary>
