@@ -84,7 +84,7 @@ public static class Program
         var pickups = GameObject.FindGameObjectsWithTag("Pickup").Select(p => p.GetComponent<PickupItemController>().itemId + " " + p.transform.position);
         return FormattableString.Invariant(
             $@"t={Time.time:F2} player {player.transform.position} floor {player.currentFloor} hidden {YesNo(player.IsHidden)} frozen {YesNo(!player.enabled)}
-inventory [{string.Join(", ", Inventory.items)}] batteries {Inventory.bateriesCount}, icons lit {Enumerable.Range(1, 3).Count(i => level["BatteryIcon" + i].GetComponent<UnityEngine.UI.Image>().color.a == 1f)}/3
+inventory [{string.Join(", ", Inventory.items)}] batteries {Inventory.batteriesCount}, icons lit {Enumerable.Range(1, 3).Count(i => level["BatteryIcon" + i].GetComponent<UnityEngine.UI.Image>().color.a == 1f)}/3
 hand icon alpha {hand.color.a:F1} scale {hand.transform.localScale.x:F1}; flashlight held {YesNo(level["HandFlashlight"].activeSelf)}, light {YesNo(light.activeInHierarchy)}, icon '{level["FlashlightIcon"].GetComponent<UnityEngine.UI.Image>().sprite?.name}'
 monster {level.Monster._currState} at {level.Monster.transform.position}; camera offset {level["Camera"].transform.position - level.CameraRest}; glow {level["Glow"].transform.localScale.x:F2}; key mover {level["KeyMover"].transform.position}
 showing: {Shown("HUD")}{Shown("NothingHereText")}{Shown("FlashlightText")}{Shown("ExitDoorUIText")}{Shown("PrankText")}{Shown("BackPanel")}{Shown("AreYouSurePanel")}{(level["ExitDoorUIText"].activeInHierarchy ? "'" + level["ExitDoorText"].GetComponent<UnityEngine.UI.Text>().text + "'" : "")}

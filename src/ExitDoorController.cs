@@ -30,7 +30,7 @@ public class ExitDoorController : MonoBehaviour
     /// </summary>
     private void TryOpenDoor()
     {
-        int count = Inventory.bateriesCount;
+        int count = Inventory.batteriesCount;
         
         // With the default of 3, holding 2 shows "You have 2/3." and keeps the player movable.
         if (count < requiredBatteriesCount)

@@ -8,7 +8,7 @@ public class Inventory : MonoBehaviour
 {
     public static List<string> items = new List<string>();
     
-    public static int bateriesCount = 0;
+    public static int batteriesCount = 0;
 
     public static void Add(string itemId)
     {
@@ -17,13 +17,13 @@ public class Inventory : MonoBehaviour
         // Only the exact id "Battery" counts; matching is case sensitive.
         if (itemId == "Battery")
         {
-            bateriesCount += 1;
+            batteriesCount += 1;
         }
     }
 
     public static void Clear()
     {
         items.Clear();
-        bateriesCount = 0;
+        batteriesCount = 0;
     }
 }

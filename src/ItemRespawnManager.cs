@@ -34,7 +34,7 @@ public class ItemRespawnManager : MonoBehaviour
     public void RespawnAllItems()
     {
         Inventory.items.Clear();
-        Inventory.bateriesCount = 0;
+        Inventory.batteriesCount = 0;
         
         // Disabling all point colliders first keeps stale "nothing here" triggers off during
         // reshuffle.
@@ -55,21 +55,21 @@ public class ItemRespawnManager : MonoBehaviour
         Instantiate(flashlightPrefab, flashlightSpawnPoint.position, Quaternion.identity);
         
         
-        HashSet<int> usedSpawIndices = new HashSet<int>();
+        HashSet<int> usedSpawnIndices = new HashSet<int>();
         usedSpawnPoints.Clear();
 
         // Needs at least three battery spawn points, otherwise this loop never ends.
-        while (usedSpawIndices.Count < 3)
+        while (usedSpawnIndices.Count < 3)
         {
             int index = Random.Range(0, batterySpawnPoints.Length);
-            if (!usedSpawIndices.Contains(index))
+            if (!usedSpawnIndices.Contains(index))
             {
-                usedSpawIndices.Add(index);
+                usedSpawnIndices.Add(index);
             }
         }
 
         // HashSet order is unspecified, so usedSpawnPoints order is not index order.
-        foreach (int i in usedSpawIndices)
+        foreach (int i in usedSpawnIndices)
         {
             Instantiate(batteryPrefab, batterySpawnPoints[i].position, Quaternion.identity);
             usedSpawnPoints.Add(batterySpawnPoints[i]);

@@ -98,7 +98,7 @@ public class LevelTests : IDisposable
         Assert.Equal(1f, Alpha("BatteryIcon1"));
         Assert.Equal(0.3f, Alpha("BatteryIcon2"));
         Assert.Contains("sound: pickup", _out.ToString());
-        Assert.Equal(1, Inventory.bateriesCount);
+        Assert.Equal(1, Inventory.batteriesCount);
         Assert.False(battery);
     }
 

@@ -21,10 +21,10 @@ public class RuleTests
         Inventory.Clear();
         Inventory.Add("battery");
         Inventory.Add("Battery");
-        Assert.Equal(1, Inventory.bateriesCount);
+        Assert.Equal(1, Inventory.batteriesCount);
         Inventory.Clear();
         Assert.Empty(Inventory.items);
-        Assert.Equal(0, Inventory.bateriesCount);
+        Assert.Equal(0, Inventory.batteriesCount);
     }
 
     [Fact]
